@@ -1,0 +1,42 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class AnimationEffect : Effect
+{
+    [SerializeField]
+    protected Animation animationComponent;
+    [SerializeField]
+    protected string hideAnimationName;
+
+    [SerializeField]
+    protected string idleAnimationName;
+    [SerializeField]
+    protected string showAnimationName;
+
+    public override float Duration
+    {
+        get { return animationComponent[showAnimationName].length; }
+    }
+
+    public override void Hide()
+    {
+        AudioManager.PlaySound(hideSound);
+        animationComponent.Play(hideAnimationName);
+    }
+
+    public override void Use()
+    {
+        base.Use();
+        animationComponent.Play(showAnimationName);
+        StartCoroutine(Show());
+    }
+
+    IEnumerator Show()
+    {
+        var time = animationComponent[showAnimationName].length;
+
+        yield return new WaitForSeconds(time);
+        animationComponent.Play(idleAnimationName);
+    }
+}

@@ -1,0 +1,7 @@
+using System;
+
+public class PurchaseArgs : EventArgs
+{
+    public int Coins { get; set; }
+    public string ProductId { get; set; }
+}

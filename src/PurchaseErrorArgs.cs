@@ -1,0 +1,6 @@
+using System;
+
+public class PurchaseErrorArgs : EventArgs
+{
+    public string ProductId { get; set; }
+}
