@@ -1,0 +1,5 @@
+public enum AndroidPlatform
+{
+    Amazon,
+    Google
+}

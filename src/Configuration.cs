@@ -1,0 +1,6 @@
+public class Configuration : BaseGenericSingleton<Configuration>
+{
+    public Language defaultLanguage;
+    public GameType gameType;
+    public AndroidPlatform androidPlatform;
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public interface IPoolable
+{
+    bool FreeToUse { get; }
+
+    GameObject Prefab { get; set; }
+}

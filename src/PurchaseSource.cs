@@ -1,0 +1,9 @@
+public enum PurchaseSource
+{
+    Unknown,
+    NoCoinsSplash,
+    SlotPurchase,
+    LobbyPurchase,
+    Dozer,
+    Fruit
+}
