@@ -38,9 +38,9 @@ public class EffectsTests : SceneTest
         first.Use();
 
         var second = EffectsManager.Instance.ShowEffect("coin");
-        second.Use();
 
         Assert.NotSame(first, second);
-        Assert.True(second.gameObject.GetComponent<Animation>().IsPlaying("coin_show"));
+        Assert.True(first.gameObject.GetComponent<Animation>().IsPlaying("coin_show"));
+        Assert.False(second.gameObject.GetComponent<Animation>().IsPlaying("coin_show"));
     }
 }
