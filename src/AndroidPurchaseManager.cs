@@ -42,7 +42,7 @@ public class AndroidPurchaseManager : PurchaseManager
 
         if (result != null && result.isSuccess)
         {
-            AndroidInAppPurchaseManager.instance.addEventListener(AndroidInAppPurchaseManager.ON_RETRIEVE_PRODUC_FINISHED, OnRetriveProductsFinised);
+            AndroidInAppPurchaseManager.instance.addEventListener(AndroidInAppPurchaseManager.ON_RETRIEVE_PRODUC_FINISHED, OnRetrieveProductsFinished);
             AndroidInAppPurchaseManager.instance.retrieveProducDetails();
         }
         else
@@ -106,11 +106,11 @@ public class AndroidPurchaseManager : PurchaseManager
         }
     }
 
-    private void OnRetriveProductsFinised(CEvent e)
+    private void OnRetrieveProductsFinished(CEvent e)
     {
         var result = e.data as BillingResult;
 
-        AndroidInAppPurchaseManager.instance.removeEventListener(AndroidInAppPurchaseManager.ON_RETRIEVE_PRODUC_FINISHED, OnRetriveProductsFinised);
+        AndroidInAppPurchaseManager.instance.removeEventListener(AndroidInAppPurchaseManager.ON_RETRIEVE_PRODUC_FINISHED, OnRetrieveProductsFinished);
 
         if (result != null && result.isSuccess)
         {
