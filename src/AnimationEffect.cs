@@ -34,9 +34,7 @@ public class AnimationEffect : Effect
 
     IEnumerator Show()
     {
-        var time = animationComponent[showAnimationName].length;
-
-        yield return new WaitForSeconds(time);
+        yield return new WaitForSeconds(animationComponent[showAnimationName].length);
         animationComponent.Play(idleAnimationName);
     }
 }

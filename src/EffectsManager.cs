@@ -44,9 +44,8 @@ public class EffectsManager : MonoBehaviour
     public Effect ShowEffect(string key)
     {
         var proto = effectsDictionary[key];
-        var effect = effectsPool.GetObject(proto.gameObject, null);
 
-        return effect;
+        return effectsPool.GetObject(proto.gameObject, null);
     }
 
     private void MakeDictionary()

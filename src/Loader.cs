@@ -86,9 +86,8 @@ public class Loader : IDisposable
     {
         var uri = new Uri(url);
         var fileName = Path.GetFileName(uri.AbsolutePath);
-        var remoteLocationName = string.Format("{0}_{1}", version, fileName);
 
-        return remoteLocationName;
+        return string.Format("{0}_{1}", version, fileName);
     }
 
     private void BridgeOnAssetCached(CacheAssetData cacheAssetData)

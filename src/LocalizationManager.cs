@@ -31,14 +31,12 @@ public class LocalizationManager : BaseGenericSingleton<LocalizationManager>
         }
 
         // Nothing found.
-        return new LocalizationFile.Translation(string.Format("{0}", key), null, null);
+        return new LocalizationFile.Translation(key, null, null);
     }
 
     public string GetTranslationText(string key)
     {
-        var translation = GetTranslation(key);
-
-        return translation.Text;   
+        return GetTranslation(key).Text;
     }
 
     public void SetLanguage(Language language)
